@@ -51,7 +51,7 @@ namespace Yukon
 
 				BlendFunction blendFunction = new BlendFunction ();
 				blendFunction.BlendOp = (byte)BlendOperation.AC_SRC_OVER;
-				blendFunction.BlendFlags = (byte)BlendFlags.None;
+				blendFunction.BlendFlags = (byte)BlendFlags.Zero;
 				// The cast keeps only the low 8 bits, so the caller must pass 0-255; for example
 				// 300 becomes 44.
 				blendFunction.SourceConstantAlpha = (byte)alpha;

@@ -26,6 +26,10 @@ namespace Yukon
         public uint Flags;
     }
 
+    public enum PixelFormatID
+    {
+    }
+
     public enum InterpolationHint
     {
         InterpolationHintDefault = 0,
@@ -103,5 +107,15 @@ namespace Yukon
 
         [PreserveSig()]
         uint GetThumbnail(uint thumbWidth, uint thumbHeight, out IImage thumbImage);
+    }
+
+    /// <summary>
+    /// The handheld's imaging factory. Only the method the program calls is declared.
+    /// </summary>
+    [ComImport, Guid("327ABDA7-072B-11D3-9D7B-0000F81EF32E"), InterfaceType(System.Runtime.InteropServices.ComInterfaceType.InterfaceIsIUnknown), ComVisible(true)]
+    public interface IImagingFactory
+    {
+        [PreserveSig()]
+        uint CreateImageFromBuffer(byte[] buffer, uint size, BufferDisposalFlag disposalFlag, out IImage image);
     }
 }

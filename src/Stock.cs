@@ -43,7 +43,7 @@ namespace Yukon
 			int ofs = 0;
 			// With the foundations on the left the stock sits in the seventh column (index 6);
 			// otherwise it is in the first.
-			if (Settings.foundationSide == FoundationSides.Left) {
+			if (Settings.foundationSide == FoundationSide.Left) {
 				ofs = 6;
 			}
 			

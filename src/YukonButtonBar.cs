@@ -31,7 +31,7 @@ namespace Yukon
 			}
 			else
 			{
-				if (Settings.buttonSide == ButtonSide.RightOrBottom)
+				if (Settings.buttonSide == ButtonSide.Right)
 				{
 					e.Graphics.DrawLine(g0Pen, Width - 1, 0, Width - 1, Height);
 					e.Graphics.DrawLine(g1Pen, Width - 2, 0, Width - 2, Height);
@@ -75,9 +75,9 @@ namespace Yukon
 			}
 			else
 			{
-				if (Settings.buttonSide == ButtonSide.RightOrBottom)
+				if (Settings.buttonSide == ButtonSide.Right)
 				{
-					// RightOrBottom places the landscape bar at the left edge, x 0.
+					// Right places the landscape bar at the left edge, x 0.
 					Location = new Point(0, 0);
 				}
 				else
@@ -91,7 +91,7 @@ namespace Yukon
 				{
 					if (c is YukonButton)
 					{
-						if (Settings.buttonSide == ButtonSide.RightOrBottom)
+						if (Settings.buttonSide == ButtonSide.Right)
 						{
 							((YukonButton)c).Location = new Point(YukonForm.iconSize / 16, offset);
 						}
@@ -105,7 +105,7 @@ namespace Yukon
 					{
 						SizeF size = g.MeasureString("00:00", c.Font);
 						c.Size = new Size((int)Math.Round(size.Width * 1.1), (int)Math.Round(size.Height));
-						if (Settings.buttonSide == ButtonSide.RightOrBottom)
+						if (Settings.buttonSide == ButtonSide.Right)
 						{
 							c.Location = new Point(YukonForm.toolbarThickness - YukonForm.iconSize / 16 - 1 - c.Width,
 								YukonForm.displayHeight - c.Height - 1);

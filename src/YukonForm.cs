@@ -16,7 +16,7 @@ namespace Yukon {
         public static bool validRegistration = true;
         public static string caption = " " + Assembly.GetExecutingAssembly().GetName().Name;
 
-        private IImagingFactory factory = (IImagingFactory)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("327ABDA8-072B-11D3-9D7B-0000F81EF32E")));
+        private IImagingFactory factory = new ImagingFactory();
 		private IImage splashImage = null;
 		private System.Threading.Timer splashTimer = null;
 		public static Assembly resDll = null;
@@ -660,7 +660,7 @@ namespace Yukon {
                 portrait = false;
                 // In landscape the toolbar sits at the side. xOfs moves the board clear of the
                 // toolbar plus a 3-pixel margin, and the workspace is narrowed by the same amount.
-                if (Settings.buttonSide == ButtonSide.Button_Side_Right) {
+                if (Settings.buttonSide == ButtonSide.Right) {
                     xOfs = toolbarThickness + 3;
                     // In landscape the board takes 85% or 75% of the width, depending on the
                     // toolbar side, before the offset is subtracted.
@@ -749,7 +749,8 @@ namespace Yukon {
         #region splash screen methods
 
         private void LoadSplashImage() {
-            MemoryStream memStream = (MemoryStream)resDll.GetManifestResourceStream("Res.Resources.weldalix_banner.png");
+            MemoryStream memStream = new MemoryStream();
+            resDll.GetManifestResourceStream("Res.Resources.weldalix_banner.png").CopyTo(memStream);
             byte[] buffer = memStream.GetBuffer();
             factory.CreateImageFromBuffer(buffer, (uint)buffer.Length, BufferDisposalFlag.BufferDisposalFlagGlobalFree, out splashImage);
         }
@@ -783,7 +784,7 @@ namespace Yukon {
             TimeSpan temp = new TimeSpan();
 
             string s;
-            if (Settings.scoreType == ScoreType.Timer) {
+            if (Settings.scoreType == ScoreType.BestTime) {
                 // This drops the hour field of the TimeSpan text, so only minutes and seconds
                 // (plus any fraction) are shown.
                 s = ts.ToString().Substring(3);
@@ -801,7 +802,7 @@ namespace Yukon {
             }
             lblScore.Text = s;
 
-            // In Timer mode temp stays zero, so the check must also require TimeAttack or every
+            // In BestTime mode temp stays zero, so the check must also require TimeAttack or every
             // tick would end the game.
             if (Settings.scoreType == ScoreType.TimeAttack && temp.TotalSeconds < 1) {
                 gameTimer.Enabled = false;
@@ -1203,7 +1204,7 @@ namespace Yukon {
 
             // show score
             gameTimer.Enabled = false;
-            if (Settings.scoreType == ScoreType.Timer) {
+            if (Settings.scoreType == ScoreType.BestTime) {
                 lblScore.Text = "00:00";
                 lblScore.ForeColor = Color.White;
             } else {
