@@ -19,7 +19,12 @@ namespace Yukon
 		/// <returns><c>true</c>, if registered was ised, <c>false</c> otherwise.</returns>
 		public static bool IsRegistered ()
 		{
-			return true;
+			int key = -1;
+			try {
+				key = int.Parse (Settings.regKey);
+			} catch {
+			}
+			return key >= 0 && key == new Registration ().SolveRpnFor (YukonForm.bdrc, Settings.ownerName);
 		}
 
 		#region Windows Form Designer generated code

@@ -10,8 +10,8 @@ using Microsoft.Win32;
 namespace Yukon.Tests
 {
     /// <summary>
-    /// The program's window built as Program builds it, on a first start (no stored settings), with
-    /// the splash ended; taps, keys and menus reach it through its own handlers. Settings go to a
+    /// The program's window built as Program builds it, on a first start (no stored settings but
+    /// those storeSettings sets), with the splash ended; taps, keys and menus reach it through its own handlers. Settings go to a
     /// registry in a temporary folder. While a board is open, a Windows Forms timer answers each
     /// message box with button Answer (recording its text) and hands any other window to OnDialog.
     /// </summary>
@@ -35,7 +35,13 @@ namespace Yukon.Tests
         {
             Registry.LocalMachine.DeleteSubKeyTree(@"Software\Northwind Games\Yukon", false);
             typeof(Settings).TypeInitializer.Invoke(null, null);
-            if (storeSettings != null) { storeSettings(); }
+            if (storeSettings != null)
+            {
+                Settings.LoadSettings();
+                storeSettings();
+                Settings.SaveSettings();
+                typeof(Settings).TypeInitializer.Invoke(null, null);
+            }
             YukonForm.selectedBase = null;
             watcher.Interval = 50;
             watcher.Tick += Watch;
