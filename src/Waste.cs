@@ -35,11 +35,11 @@ namespace Yukon
 
 		public override void SetLocationAndSize()
 		{
-			// Sits in column 1, or column 5 when foundations are on the right.
-			int spotOfs = 1;
+			// Sits beside the stock: column 5, or column 1 when foundations are on the right.
+			int spotOfs = 5;
 			if (Settings.foundationSide == FoundationSide.Right)
 			{
-				spotOfs = 5;
+				spotOfs = 1;
 			}
 			rect.X = 3 + YukonForm.xOfs + spotOfs * (int)(Math.Round((YukonForm.workspaceWidth - 3) / 7d));
 			rect.Y = 6;
