@@ -20,6 +20,7 @@ namespace Yukon
             this.bmp = bmp;
             // Square, one frame wide, taken from the strip's height.
             Size = new Size(bmp.Height, bmp.Height);
+            SetStyle(ControlStyles.Selectable, false);
             MouseDown += new MouseEventHandler(YukonButton_MouseDown);
             MouseUp += new MouseEventHandler(YukonButton_MouseUp);
             EnabledChanged += new EventHandler(YukonButton_EnabledChanged);

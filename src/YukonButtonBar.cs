@@ -16,6 +16,9 @@ namespace Yukon
 
 		public YukonButtonBar()
 		{
+			// Neither the bar nor its buttons take the keyboard focus, so the arrow keys reach the
+			// board's KeyDown handler instead of moving the focus between controls.
+			SetStyle(ControlStyles.Selectable, false);
 		}
 
 		protected override void OnPaintBackground(PaintEventArgs e)

@@ -115,9 +115,15 @@ namespace Yukon.Tests
             typeof(Control).GetMethod(handler, All).Invoke(Form, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
         }
 
+        /// <summary>
+        /// A key the window's dialog handling leaves alone reaches its KeyDown handler.
+        /// </summary>
         public void Key(Keys key)
         {
-            typeof(Control).GetMethod("OnKeyDown", All).Invoke(Form, new object[] { new KeyEventArgs(key) });
+            if (!(bool)typeof(Control).GetMethod("ProcessDialogKey", All).Invoke(Form, new object[] { key }))
+            {
+                typeof(Control).GetMethod("OnKeyDown", All).Invoke(Form, new object[] { new KeyEventArgs(key) });
+            }
             Paint();
         }
 
