@@ -51,8 +51,6 @@ namespace Yukon
 			else
 			{
 				selectedCardIndex = -1;
-				// Deselecting any pile clears the form's global selection, whichever pile held it.
-				YukonForm.selectedBase = null;
 			}
 			return selectedCardIndex;
 		}
