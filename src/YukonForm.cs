@@ -301,7 +301,7 @@ namespace Yukon {
 				if (prevSelectedIndex == selectedIndex) {
 					// Tapping the already selected card again sends it to the first foundation
 					// that accepts it.
-					for (int i = 0; i < 4; i++) { if (selectedBase.MoveCardToFoundation(foundations[i], undoStack)) { break; } }
+					for (int i = 0; i < 4; i++) { if (selectedBase.MoveCardToFoundation(foundations[i], undoStack)) { moved = true; break; } }
 				}
 			}
 
@@ -518,7 +518,7 @@ namespace Yukon {
 
                             // if user tapped the top card again, auto-move the card to the foundation
                             if (prevSelectedIndex == selectedIndex) {
-                                for (int i = 0; i < 4; i++) { if (selectedBase.MoveCardToFoundation(foundations[i], undoStack)) { break; } }
+                                for (int i = 0; i < 4; i++) { if (selectedBase.MoveCardToFoundation(foundations[i], undoStack)) { moved = true; break; } }
                                 // After an auto-move, focus returns to the new top card of the
                                 // source pile.
                                 focusedBase.focusedCardIndex = selectedBase.cards.Count - 1;
@@ -1042,6 +1042,8 @@ namespace Yukon {
 							// the rest.
 							moved = moved || t.MoveCardToFoundation(f, undoStack);
 							if (Settings.gameType == GameType.Klondike && waste.cards.Count > 0) {
+                                // The waste moves only a selected card, so it is selected too.
+                                waste.selected = true;
                                 moved = moved || waste.MoveCardToFoundation(f, undoStack);
                             }
 						}

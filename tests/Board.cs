@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.Win32;
@@ -48,7 +49,11 @@ namespace Yukon.Tests
             watcher.Start();
             Form = new YukonForm();
             Form.Show();
-            if (activated) { YukonForm.validRegistration = true; }
+            if (activated)
+            {
+                YukonForm.validRegistration = true;
+                Form.EnableButtons(true);
+            }
             Call("HideSplash");
             Paint();
         }
@@ -140,6 +145,29 @@ namespace Yukon.Tests
         {
             pile.cards.Clear();
             pile.cards.AddRange(cards);
+            Paint();
+        }
+
+        public static Card C(Rank rank, Suit suit, bool faceUp = true)
+        {
+            return new Card(suit, rank, faceUp);
+        }
+
+        /// <summary>
+        /// A foundation holding its suit from the Ace up to the given rank.
+        /// </summary>
+        public void Build(Foundation foundation, Suit suit, Rank top)
+        {
+            Lay(foundation, Enumerable.Range(0, (int)top + 1).Select(r => C((Rank)r, suit)).ToArray());
+        }
+
+        /// <summary>
+        /// A toolbar button pressed as a tap does, which a disabled button ignores.
+        /// </summary>
+        public void Press(string button)
+        {
+            Control b = Get<Control>(button);
+            if (b.Enabled) { typeof(Control).GetMethod("OnClick", All).Invoke(b, new object[] { EventArgs.Empty }); }
             Paint();
         }
 
