@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
@@ -85,6 +86,18 @@ namespace Yukon.Tests
                 Assert.Equal(GameType.Klondike, Settings.gameType);
                 Assert.NotEqual("24680", Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"Software\Northwind Games\Yukon").GetValue("Key"));
             }
+        }
+
+        [Fact]
+        public void TheKeyFormulaRunsOncePerCharacterAndMalformedFormulasThrow()
+        {
+            Registration registration = new Registration();
+            Assert.Equal(65 + 66, registration.SolveRpnFor("key c +", "AB"));
+            Assert.Equal(10, registration.SolveRpnFor("key 1 +", "abcdefghijkl"));
+            Assert.Equal(0, registration.SolveRpnFor("key c +", ""));
+            Assert.Throws<Exception>(() => registration.SolveRpnFor("1 2", "A"));
+            Assert.Throws<InvalidOperationException>(() => registration.SolveRpnFor("1 +", "A"));
+            Assert.Throws<FormatException>(() => registration.SolveRpnFor("1  2 +", "A"));
         }
     }
 }

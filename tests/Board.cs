@@ -12,9 +12,10 @@ namespace Yukon.Tests
 {
     /// <summary>
     /// The program's window built as Program builds it, on a first start (no stored settings but
-    /// those storeSettings sets), with the splash ended; taps, keys and menus reach it through its own handlers. Settings go to a
-    /// registry in a temporary folder. While a board is open, a Windows Forms timer answers each
-    /// message box with button Answer (recording its text) and hands any other window to OnDialog.
+    /// those storeSettings sets), with the splash ended unless endSplash is false; taps, keys and
+    /// menus reach it through its own handlers. Settings go to a registry in a temporary folder.
+    /// While a board is open, a Windows Forms timer presses the first button of each message box
+    /// (recording its text) and hands any other window the program opens to OnDialog.
     /// </summary>
     public class Board : IDisposable
     {
@@ -27,12 +28,11 @@ namespace Yukon.Tests
 
         public YukonForm Form;
         public List<string> Messages = new List<string>();
-        public int Answer;
         public Action<Form> OnDialog;
         Timer watcher = new Timer();
         List<Form> seen = new List<Form>();
 
-        public Board(bool activated = true, Action storeSettings = null)
+        public Board(bool activated = true, Action storeSettings = null, bool endSplash = true)
         {
             Registry.LocalMachine.DeleteSubKeyTree(@"Software\Northwind Games\Yukon", false);
             typeof(Settings).TypeInitializer.Invoke(null, null);
@@ -54,7 +54,7 @@ namespace Yukon.Tests
                 YukonForm.validRegistration = true;
                 Form.EnableButtons(true);
             }
-            Call("HideSplash");
+            if (endSplash) { Call("HideSplash"); }
             Paint();
         }
 
@@ -68,7 +68,7 @@ namespace Yukon.Tests
                 if (text != null)
                 {
                     Messages.Add((string)text.GetValue(f));
-                    ((Button[])f.GetType().GetField("buttons", All).GetValue(f))[Answer].PerformClick();
+                    ((Button[])f.GetType().GetField("buttons", All).GetValue(f))[0].PerformClick();
                 }
                 else if (OnDialog != null) { OnDialog(f); }
             }
@@ -173,6 +173,8 @@ namespace Yukon.Tests
 
         public void Dispose()
         {
+            if (!Form.IsDisposed) { Call("HideSplash"); }
+            foreach (string timer in new[] { "gameTimer", "hintTimer", "animationTimer" }) { Get<Timer>(timer).Enabled = false; }
             watcher.Stop();
             watcher.Dispose();
             Form.Dispose();
