@@ -34,7 +34,7 @@ namespace Yukon
 			}
 			else
 			{
-				if (Settings.buttonSide == ButtonSide.Right)
+				if (Settings.buttonSide == ButtonSide.Left)
 				{
 					e.Graphics.DrawLine(g0Pen, Width - 1, 0, Width - 1, Height);
 					e.Graphics.DrawLine(g1Pen, Width - 2, 0, Width - 2, Height);
@@ -78,9 +78,9 @@ namespace Yukon
 			}
 			else
 			{
-				if (Settings.buttonSide == ButtonSide.Right)
+				if (Settings.buttonSide == ButtonSide.Left)
 				{
-					// Right places the landscape bar at the left edge, x 0.
+					// Left places the landscape bar at the left edge, x 0.
 					Location = new Point(0, 0);
 				}
 				else
@@ -94,7 +94,7 @@ namespace Yukon
 				{
 					if (c is YukonButton)
 					{
-						if (Settings.buttonSide == ButtonSide.Right)
+						if (Settings.buttonSide == ButtonSide.Left)
 						{
 							((YukonButton)c).Location = new Point(YukonForm.iconSize / 16, offset);
 						}
@@ -108,7 +108,7 @@ namespace Yukon
 					{
 						SizeF size = g.MeasureString("00:00", c.Font);
 						c.Size = new Size((int)Math.Round(size.Width * 1.1), (int)Math.Round(size.Height));
-						if (Settings.buttonSide == ButtonSide.Right)
+						if (Settings.buttonSide == ButtonSide.Left)
 						{
 							c.Location = new Point(YukonForm.toolbarThickness - YukonForm.iconSize / 16 - 1 - c.Width,
 								YukonForm.displayHeight - c.Height - 1);

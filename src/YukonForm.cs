@@ -660,7 +660,7 @@ namespace Yukon {
                 portrait = false;
                 // In landscape the toolbar sits at the side. xOfs moves the board clear of the
                 // toolbar plus a 3-pixel margin, and the workspace is narrowed by the same amount.
-                if (Settings.buttonSide == ButtonSide.Right) {
+                if (Settings.buttonSide == ButtonSide.Left) {
                     xOfs = toolbarThickness + 3;
                     // In landscape the board takes 85% or 75% of the width, depending on the
                     // toolbar side, before the offset is subtracted.

@@ -46,25 +46,21 @@ namespace Yukon.Tests
             }
         }
 
-        [Fact]
-        public void PortraitPutsTheToolbarBelowAndAResizeToLandscapePutsItAtTheChosenSide()
+        [Theory]
+        [InlineData(ButtonSide.Left)]
+        [InlineData(ButtonSide.Right)]
+        public void PortraitPutsTheToolbarBelowAndAResizeToLandscapePutsItAtTheChosenSide(ButtonSide side)
         {
-            int[] barLefts = new int[2];
-            foreach (ButtonSide side in new[] { ButtonSide.Left, ButtonSide.Right })
+            using (Board board = new Board(true, () => Settings.buttonSide = side))
             {
-                using (Board board = new Board(true, () => Settings.buttonSide = side))
-                {
-                    Control bar = board.Get<Control>("bb");
-                    Assert.Equal(new Rectangle(0, 282, 240, 38), bar.Bounds);
-                    board.Form.Size = new Size(320, 240);
-                    board.Paint();
-                    Assert.False(YukonForm.portrait);
-                    Assert.Equal(new Size(38, 240), bar.Size);
-                    Assert.All(board.Tableaus.Concat<CardBase>(board.Foundations), p => Assert.False(p.rect.IntersectsWith(bar.Bounds)));
-                    barLefts[(int)side] = bar.Left;
-                }
+                Control bar = board.Get<Control>("bb");
+                Assert.Equal(new Rectangle(0, 282, 240, 38), bar.Bounds);
+                board.Form.Size = new Size(320, 240);
+                board.Paint();
+                Assert.False(YukonForm.portrait);
+                Assert.Equal(new Rectangle(side == ButtonSide.Left ? 0 : 320 - 38, 0, 38, 240), bar.Bounds);
+                Assert.All(board.Tableaus.Concat<CardBase>(board.Foundations), p => Assert.False(p.rect.IntersectsWith(bar.Bounds)));
             }
-            Assert.Equal(new[] { 0, 320 - 38 }, barLefts.OrderBy(x => x));
         }
     }
 }
