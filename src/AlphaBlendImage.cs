@@ -28,9 +28,7 @@ namespace Yukon
 		{
 			MemoryStream objStream = new MemoryStream ();
 			objBitmap.Save (objStream, imageFormat);
-			// GetBuffer returns the stream's internal array, which can be longer than the data
-			// written, so its length is not the image length.
-			return objStream.GetBuffer ();
+			return objStream.ToArray ();
 		}
 
 		/// <summary>

@@ -24,8 +24,10 @@ namespace Yukon
 		[MTAThread]
 		static void Main()
 		{
-			// Runs the message loop until the main form closes.
-			Application.Run(new YukonForm());
+			// Runs the message loop until the main form closes; a form that closed while starting
+			// (Res.dll missing) has no loop to run.
+			YukonForm form = new YukonForm();
+			if (!form.IsDisposed) { Application.Run(form); }
 		}
 	}
 }

@@ -101,7 +101,7 @@ namespace Yukon {
 
             // try to load the resources dll containing our card and button images
             try { if (resDll == null) { resDll = Assembly.Load("Res"); } }
-            catch { MessageBox.Show("The card and button images file (Res.dll) is missing.", caption); Close(); }
+            catch { MessageBox.Show("The card and button images file (Res.dll) is missing.", caption); Close(); return; }
 
             // load from settings file
             Settings.LoadSettings();
@@ -751,7 +751,7 @@ namespace Yukon {
         private void LoadSplashImage() {
             MemoryStream memStream = new MemoryStream();
             resDll.GetManifestResourceStream("Res.Resources.weldalix_banner.png").CopyTo(memStream);
-            byte[] buffer = memStream.GetBuffer();
+            byte[] buffer = memStream.ToArray();
             factory.CreateImageFromBuffer(buffer, (uint)buffer.Length, BufferDisposalFlag.BufferDisposalFlagGlobalFree, out splashImage);
         }
 

@@ -21,6 +21,14 @@ namespace Yukon.Tests
                 Assert.Equal(Rank.Ace, board.Foundations[0].cards[0].rank);
                 Assert.Same(column, board.Get<CardBase>("focusedBase"));
                 Assert.Equal(0, column.focusedCardIndex);
+
+                board.Press("btnUndo");
+                board.Key(Keys.Down);
+                board.Key(Keys.Down);
+                board.Key(Keys.Return);
+                board.Key(Keys.Return);
+                Assert.Single(board.Foundations[0].cards);
+                Assert.False(board.Get<Control>("btnRedo").Enabled);
             }
         }
 
