@@ -176,16 +176,16 @@ namespace Yukon
                 yukonKey.SetValue("KlondikeStockCards", klondikeStockCards);
 
                 //Keep score
-                yukonKey.SetValue("KeepScore", keepScore ? (int)1 : (int)0);
+                yukonKey.SetValue("KeepScore", keepScore ? 1 : 0);
 
                 //Score type
                 yukonKey.SetValue("ScoreType", scoreType == ScoreType.BestTime ? "Best Time" : "Time Attack!");
 
                 //Auto play
-                yukonKey.SetValue("AutoPlay", autoPlay ? (int)1 : (int)0);
+                yukonKey.SetValue("AutoPlay", autoPlay ? 1 : 0);
 
                 //Enable keyboard
-                yukonKey.SetValue("EnableKeyboard", enableKeyboard ? (int)1 : (int)0);
+                yukonKey.SetValue("EnableKeyboard", enableKeyboard ? 1 : 0);
 
                 //Card type
                 yukonKey.SetValue("CardType", cardType == CardType.Simple ? "Simple" : "Skinned");

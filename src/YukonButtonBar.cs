@@ -62,7 +62,7 @@ namespace Yukon
 				{
 					if (c is YukonButton)
 					{
-						((YukonButton)c).Location = new Point(offset, YukonForm.iconSize / 8);
+						c.Location = new Point(offset, YukonForm.iconSize / 8);
 						offset += YukonForm.toolbarThickness - YukonForm.iconSize / 16;
 					}
 					else
@@ -96,11 +96,11 @@ namespace Yukon
 					{
 						if (Settings.buttonSide == ButtonSide.Left)
 						{
-							((YukonButton)c).Location = new Point(YukonForm.iconSize / 16, offset);
+							c.Location = new Point(YukonForm.iconSize / 16, offset);
 						}
 						else
 						{
-							((YukonButton)c).Location = new Point(YukonForm.iconSize / 16 + 2, offset);
+							c.Location = new Point(YukonForm.iconSize / 16 + 2, offset);
 						}
 						offset += YukonForm.toolbarThickness - YukonForm.iconSize / 16;
 					}

@@ -574,10 +574,9 @@ namespace Yukon {
 
         private void btnConfig_Click(object sender, EventArgs e) {
             Control btn = (Control)sender;
-            Point btnPos = btn.Location;
             // The button position is relative to the button bar, so the bar's location is added to
             // get form coordinates for the menu.
-            Point menuLocation = new Point(btnPos.X + btn.Parent.Location.X, btn.Location.Y + btn.Parent.Location.Y);
+            Point menuLocation = new Point(btn.Location.X + btn.Parent.Location.X, btn.Location.Y + btn.Parent.Location.Y);
             settingsMenu.Show(this, menuLocation);
         }
 
@@ -654,7 +653,7 @@ namespace Yukon {
             if (displayWidth <= displayHeight) {
                 portrait = true;
                 xOfs = 0;
-                workspaceWidth = Math.Min(displayWidth, displayWidth);
+                workspaceWidth = displayWidth;
                 lblScore.TextAlign = ContentAlignment.TopRight;
             } else {
                 portrait = false;
@@ -1018,10 +1017,10 @@ namespace Yukon {
 			if (Settings.gameType == GameType.Klondike) { retVal = stock.cards.Count == 0 && (waste.cards.Count <= 1); }
 
 			if (retVal) {
-				for (int i = 0; i < tableaus.Length && retVal != false; i++) {
+				for (int i = 0; i < tableaus.Length && retVal; i++) {
 					// Every adjacent pair in every tableau must be in valid sequence. This also
 					// rules out any face-down card that is still buried.
-					for (int j = 1; j < tableaus[i].cards.Count && retVal != false; j++) {
+					for (int j = 1; j < tableaus[i].cards.Count && retVal; j++) {
 						retVal = tableaus[i].cards[j].CanMoveTo(tableaus[i].cards[j - 1]);
 					}
 				}
