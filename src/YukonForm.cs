@@ -780,7 +780,7 @@ namespace Yukon {
 
         private void gameTimer_Tick(object sender, EventArgs e) {
             TimeSpan ts = DateTime.Now - startTime;
-            TimeSpan temp = new TimeSpan();
+            TimeSpan timeLeft = new TimeSpan();
 
             string s;
             if (Settings.scoreType == ScoreType.BestTime) {
@@ -788,9 +788,9 @@ namespace Yukon {
                 // (plus any fraction) are shown.
                 s = ts.ToString().Substring(3);
             } else {
-                temp = countdownTimer - ts;
-                s = temp.ToString().Substring(3);
-                if (temp.TotalSeconds > 0 && countdownTimer.TotalSeconds > 0) {
+                timeLeft = countdownTimer - ts;
+                s = timeLeft.ToString().Substring(3);
+                if (timeLeft.TotalSeconds > 0 && countdownTimer.TotalSeconds > 0) {
                     // The colour fades from green to red as the countdown runs. The elapsed
                     // fraction is scaled to 0..510 and split between the red and green channels.
                     // For example, 90 s of a 180 s countdown gives red = 255 and green = 255,
@@ -801,9 +801,9 @@ namespace Yukon {
             }
             lblScore.Text = s;
 
-            // In BestTime mode temp stays zero, so the check must also require TimeAttack or every
-            // tick would end the game.
-            if (Settings.scoreType == ScoreType.TimeAttack && temp.TotalSeconds < 1) {
+            // In BestTime mode timeLeft stays zero, so the check must also require TimeAttack or
+            // every tick would end the game.
+            if (Settings.scoreType == ScoreType.TimeAttack && timeLeft.TotalSeconds < 1) {
                 gameTimer.Enabled = false;
                 string msg = "Time has expired!\r\n\r\nYou lose.";
                 MessageBox.Show(msg, " Time Attack!");
@@ -1068,14 +1068,14 @@ namespace Yukon {
 					if (foundations[i].cards.Count > 0) { destCard = foundations[i].cards[foundations[i].cards.Count - 1]; }
 					found = waste.cards[waste.cards.Count - 1].CanMoveToFoundation(destCard);
 					if (found) {
-						string foundargh;
+						string destination;
 						if (destCard == null) {
-							foundargh = "an empty foundation";
+							destination = "an empty foundation";
 						} else {
-							foundargh = "the " + destCard.suit + " foundation";
+							destination = "the " + destCard.suit + " foundation";
 						}
 						msg = "Move the " + waste.cards[waste.cards.Count - 1].rank + " of "
-							+ waste.cards[waste.cards.Count - 1].suit + "\r\nto " + foundargh + ".";
+							+ waste.cards[waste.cards.Count - 1].suit + "\r\nto " + destination + ".";
 					}
 				}
 				if (!found) {   // check to see if we can move it to a tableau
@@ -1101,14 +1101,14 @@ namespace Yukon {
 								if (foundations[k].cards.Count > 0) { destCard = foundations[k].cards[foundations[k].cards.Count - 1]; }
 								found = tableaus[i].cards[j].CanMoveToFoundation(destCard);
 								if (found) {
-									string foundargh;
+									string destination;
 									if (destCard == null) {
-										foundargh = "an empty foundation";
+										destination = "an empty foundation";
 									} else {
-										foundargh = "the " + destCard.suit + " foundation";
+										destination = "the " + destCard.suit + " foundation";
 									}
 									msg = "Move the " + tableaus[i].cards[j].rank + " of "
-										+ tableaus[i].cards[j].suit + "\r\nto " + foundargh + ".";
+										+ tableaus[i].cards[j].suit + "\r\nto " + destination + ".";
 								}
 							}
 						}
@@ -1226,12 +1226,12 @@ namespace Yukon {
                 // High-score entries begin with "mm:ss", so minutes and seconds come from fixed
                 // positions. For example, "03:07" gives a countdown of 3 minutes 7 seconds.
                 // Leading zeros are stripped before parsing.
-                string str = txt.Substring(0, 2);
-                if (str.StartsWith("0")) { str = str.Substring(1); }
-                string sss = txt.Substring(3, 2);
-                if (sss.StartsWith("0")) { sss = sss.Substring(1); }
-                int mm = Int32.Parse(str);
-                int ss = Int32.Parse(sss);
+                string minutes = txt.Substring(0, 2);
+                if (minutes.StartsWith("0")) { minutes = minutes.Substring(1); }
+                string seconds = txt.Substring(3, 2);
+                if (seconds.StartsWith("0")) { seconds = seconds.Substring(1); }
+                int mm = Int32.Parse(minutes);
+                int ss = Int32.Parse(seconds);
                 countdownTimer = new TimeSpan(0, mm, ss);
                 lblScore.ForeColor = Color.FromArgb(0, 255, 0);
             }
