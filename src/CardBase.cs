@@ -88,17 +88,17 @@ namespace Yukon
 		}
 
 		/// <summary>
-		/// Takes the top cardsToMove cards off dest onto this pile in their order. Each pass
+		/// Takes the top cardsToMove cards off fromPile onto this pile in their order. Each pass
 		/// removes at the same index, so the next card slides into it. With 7 cards and 3 to move,
 		/// indices 4, 5 and 6 are taken.
 		/// </summary>
-		public virtual void MoveCards(UndoOp op, CardBase dest, int cardsToMove, bool flipTopCard)
+		public virtual void MoveCards(UndoOp op, CardBase fromPile, int cardsToMove, bool flipTopCard)
 		{
-			int index = dest.cards.Count;
+			int index = fromPile.cards.Count;
 			for (int i = index - cardsToMove; i < index; i++)
 			{
-				cards.Add(dest.cards[index - cardsToMove]);
-				dest.cards.RemoveAt(index - cardsToMove);
+				cards.Add(fromPile.cards[index - cardsToMove]);
+				fromPile.cards.RemoveAt(index - cardsToMove);
 			}
 		}
 	}

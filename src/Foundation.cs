@@ -53,19 +53,19 @@ namespace Yukon
             base.Draw(g, reorient);
         }
 
-        public override void MoveCards(UndoOp op, CardBase dest, int cardsToMove, bool flipTopCard)
+        public override void MoveCards(UndoOp op, CardBase fromPile, int cardsToMove, bool flipTopCard)
         {
-            base.MoveCards(op, dest, cardsToMove, flipTopCard);
+            base.MoveCards(op, fromPile, cardsToMove, flipTopCard);
 
-            // On redo to a tableau with flipTopCard set, the top card of the destination is
-            // toggled after the base move.
+            // On redo from a tableau with flipTopCard set, the card the move uncovered on fromPile
+            // is toggled after the base move.
             if (op == UndoOp.Redo)
             {
-                if (dest is Tableau)
+                if (fromPile is Tableau)
                 {
                     if (flipTopCard)
                     {
-                        dest.cards[dest.cards.Count - 1].faceUp = !dest.cards[dest.cards.Count - 1].faceUp;
+                        fromPile.cards[fromPile.cards.Count - 1].faceUp = !fromPile.cards[fromPile.cards.Count - 1].faceUp;
                     }
                 }
             }

@@ -131,17 +131,17 @@ namespace Yukon
 		/// Moves the cards.
 		/// </summary>
 		/// <param name="op">The move operation to perform.</param>
-		/// <param name="dest">The destination pile.</param>
+		/// <param name="fromPile">The pile the cards are taken from.</param>
 		/// <param name="cardsToMove">Number of cards to move.</param>
 		/// <param name="flipTopCard">If set to <c>true</c> when done moving cards, flip the new last card.</param>
-		public override void MoveCards(UndoOp op, CardBase dest, int cardsToMove, bool flipTopCard)
+		public override void MoveCards(UndoOp op, CardBase fromPile, int cardsToMove, bool flipTopCard)
 		{
-			// Undo path: pulls cardsToMove cards off the end of dest back onto this stock; dest
-			// must hold at least that many cards. Add turns them face down, and flipTopCard is not
-			// used.
+			// Undo path: pulls cardsToMove cards off the end of fromPile back onto this stock;
+			// fromPile must hold at least that many cards. Add turns them face down, and flipTopCard
+			// is not used.
 			for (int i = 0; i < cardsToMove; i++) {
-				Add (dest.cards [dest.cards.Count - 1]);
-				dest.cards.RemoveAt (dest.cards.Count - 1);
+				Add (fromPile.cards [fromPile.cards.Count - 1]);
+				fromPile.cards.RemoveAt (fromPile.cards.Count - 1);
 			}
 		}
     }

@@ -188,9 +188,10 @@ namespace Yukon
 		}
 
 		/// <summary>
-		/// On undo this pile gets its cards back from dest; on redo dest gets them back.
+		/// On undo this pile gets its cards back from fromPile; on redo it takes them off fromPile
+		/// again.
 		/// </summary>
-		public override void MoveCards(UndoOp op, CardBase dest, int cardsToMove, bool flipTopCard)
+		public override void MoveCards(UndoOp op, CardBase fromPile, int cardsToMove, bool flipTopCard)
 		{
 			if (op == UndoOp.Undo)
 			{
@@ -202,17 +203,17 @@ namespace Yukon
 				}
 			}
 
-			base.MoveCards(op, dest, cardsToMove, flipTopCard);
+			base.MoveCards(op, fromPile, cardsToMove, flipTopCard);
 
 			if (op == UndoOp.Redo)
 			{
-				// On redo the moved cards leave dest, exposing the card the move revealed, which
-				// is turned again.
-				if (dest is Tableau)
+				// On redo the moved cards leave fromPile, exposing the card the move revealed,
+				// which is turned again.
+				if (fromPile is Tableau)
 				{
 					if (flipTopCard)
 					{
-						dest.cards[dest.cards.Count - 1].faceUp = !dest.cards[dest.cards.Count - 1].faceUp;
+						fromPile.cards[fromPile.cards.Count - 1].faceUp = !fromPile.cards[fromPile.cards.Count - 1].faceUp;
 					}
 				}
 			}

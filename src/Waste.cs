@@ -113,14 +113,14 @@ namespace Yukon
 		}
 
 		/// <summary>
-		/// Undo: takes cards back off dest's top one at a time; Add turns each face up.
+		/// Undo: takes cards back off fromPile's top one at a time; Add turns each face up.
 		/// </summary>
-		public override void MoveCards(UndoOp op, CardBase dest, int cardsToMove, bool flipTopCard)
+		public override void MoveCards(UndoOp op, CardBase fromPile, int cardsToMove, bool flipTopCard)
 		{
 			for (int i = 0; i < cardsToMove; i++)
 			{
-				Add(dest.cards[dest.cards.Count - 1]);
-				dest.cards.RemoveAt(dest.cards.Count - 1);
+				Add(fromPile.cards[fromPile.cards.Count - 1]);
+				fromPile.cards.RemoveAt(fromPile.cards.Count - 1);
 			}
 		}
 	}
