@@ -301,7 +301,7 @@ namespace Yukon {
 				if (prevSelectedIndex == selectedIndex) {
 					// Tapping the already selected card again sends it to the first foundation
 					// that accepts it.
-					for (int i = 0; i < 4; i++) { if (selectedBase.MoveCardToFoundation(foundations[i], undoStack)) { moved = true; break; } }
+					for (int i = 0; i < foundations.Length; i++) { if (selectedBase.MoveCardToFoundation(foundations[i], undoStack)) { moved = true; break; } }
 				}
 			}
 
@@ -518,7 +518,7 @@ namespace Yukon {
 
                             // if user tapped the top card again, auto-move the card to the foundation
                             if (prevSelectedIndex == selectedIndex) {
-                                for (int i = 0; i < 4; i++) { if (selectedBase.MoveCardToFoundation(foundations[i], undoStack)) { moved = true; break; } }
+                                for (int i = 0; i < foundations.Length; i++) { if (selectedBase.MoveCardToFoundation(foundations[i], undoStack)) { moved = true; break; } }
                                 // After an auto-move, focus returns to the new top card of the
                                 // source pile.
                                 focusedBase.focusedCardIndex = selectedBase.cards.Count - 1;
@@ -824,7 +824,7 @@ namespace Yukon {
 			if (cardcount > 0) {
 				bool done = false;
 				while (!done) {
-					int fndIndex = animationRandom.Next(4);
+					int fndIndex = animationRandom.Next(foundations.Length);
 					if (foundations[fndIndex].cards.Count > 0) {
 						Card c = foundations[fndIndex].cards[foundations[fndIndex].cards.Count - 1];
 						c.fallingOfs = 2;
