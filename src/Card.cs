@@ -105,7 +105,7 @@ namespace Yukon
             rect.X = 0;
             rect.Y = 0;
             // The workspace is split into seven columns with 5 px left between cards. A 240 px
-            // workspace gives cards 34 wide and 45 high.
+            // workspace gives cards 29 wide and 38 high.
             rect.Width = YukonForm.workspaceWidth / 7 - 5;
             rect.Height = (int)(rect.Width * 1.3333);
         }

@@ -505,7 +505,7 @@ namespace Yukon
 			Bitmap bmp = new Bitmap(width + 2, height + 2);
 			Graphics g = Graphics.FromImage(bmp);
 			// Card.Draw reads the global Settings.cardType, so each preview is drawn with the
-			// setting switched temporarily, and the player's choice is restored at line 521.
+			// setting switched temporarily, and the player's choice is restored after the second one.
 			CardType ct = Settings.cardType;
 			Settings.cardType = CardType.Skinned;
 			Card card = new Card(Suit.Spades, Rank.Queen, true);
