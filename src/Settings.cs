@@ -97,7 +97,7 @@ namespace Yukon
 
                 //Keep score
                 if (yukonKey.GetValue("KeepScore") != null)
-                    keepScore = (int)yukonKey.GetValue("KeepScore") == 0 ? false : true;
+                    keepScore = (int)yukonKey.GetValue("KeepScore") != 0;
 
                 //Score type
                 if (yukonKey.GetValue("ScoreType") != null)
@@ -105,11 +105,11 @@ namespace Yukon
 
                 //Auto play
                 if (yukonKey.GetValue("AutoPlay") != null)
-                    autoPlay = (int)yukonKey.GetValue("AutoPlay") == 0 ? false : true;
+                    autoPlay = (int)yukonKey.GetValue("AutoPlay") != 0;
 
                 //Enable keyboard
                 if (yukonKey.GetValue("EnableKeyboard") != null)
-                    enableKeyboard = (int)yukonKey.GetValue("EnableKeyboard") == 0 ? false : true;
+                    enableKeyboard = (int)yukonKey.GetValue("EnableKeyboard") != 0;
 
                 //Card type
                 if (yukonKey.GetValue("CardType") != null)
