@@ -27,7 +27,7 @@ namespace Yukon
 		{
 			// A face-down request is ignored when the current top card is face up, so a face-down
 			// card never lies above a face-up one.
-			card.faceUp = faceUp || (!faceUp && cards.Count > 0 && cards[cards.Count - 1].faceUp);
+			card.faceUp = faceUp || (cards.Count > 0 && cards[cards.Count - 1].faceUp);
 			cards.Add(card);
 			SetLocationAndSize();
 		}
